@@ -114,7 +114,7 @@ namespace SelfPrintClient.Model
             var rds1 = new ReportDataSource();
             ProductBindingSource = null;
             ProductBindingSource = new BindingSource(mform_components);
-            ProductBindingSource.BeginInit();
+            ((ISupportInitialize)ProductBindingSource).BeginInit();
 
             // "DataSet1" must match the dataset name inside the RDLC, or the report finds no rows.
             rds1.Name = "DataSet1";
@@ -123,7 +123,7 @@ namespace SelfPrintClient.Model
             Report.DataSources.Add(rds1);
             Report.ReportEmbeddedResource = "SelfPrintClient.Rdlc.scorecard.rdlc";
 
-            ProductBindingSource.EndInit();
+            ((ISupportInitialize)ProductBindingSource).EndInit();
 
             ProductBindingSource.DataSource = boards;
 
@@ -147,7 +147,7 @@ namespace SelfPrintClient.Model
             var rds1 = new ReportDataSource();
             ProductBindingSource = null;
             ProductBindingSource = new BindingSource(mform_components);
-            ProductBindingSource.BeginInit();
+            ((ISupportInitialize)ProductBindingSource).BeginInit();
 
             rds1.Name = "DataSet1";
             rds1.Value = ProductBindingSource;
@@ -155,7 +155,7 @@ namespace SelfPrintClient.Model
             Report.DataSources.Add(rds1);
             Report.ReportEmbeddedResource = "SelfPrintClient.Rdlc.scorecardPair.rdlc";
 
-            ProductBindingSource.EndInit();
+            ((ISupportInitialize)ProductBindingSource).EndInit();
             ProductBindingSource.DataSource = this.PairScoreSheet.boards;
 
             SetReportParameterPair();
@@ -176,7 +176,7 @@ namespace SelfPrintClient.Model
             var rds1 = new ReportDataSource();
             ProductBindingSource = null;
             ProductBindingSource = new BindingSource(mform_components);
-            ProductBindingSource.BeginInit();
+            ((ISupportInitialize)ProductBindingSource).BeginInit();
 
             rds1.Name = "DataSet1";
             rds1.Value = ProductBindingSource;
@@ -184,7 +184,7 @@ namespace SelfPrintClient.Model
             Report.DataSources.Add(rds1);
             Report.ReportEmbeddedResource = "SelfPrintClient.Rdlc.scorecardBAM.rdlc";
 
-            ProductBindingSource.EndInit();
+            ((ISupportInitialize)ProductBindingSource).EndInit();
             ProductBindingSource.DataSource = BAMScoreSheetBoards;
 
             SetReportParameterBAM();
