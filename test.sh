@@ -13,5 +13,5 @@ dotnet build stubs/Server
 dotnet build tests
 dotnet stubs/Server/bin/Debug/net10.0/Server.dll stubs/tournament.json --urls http://127.0.0.1:5080 --Logging:LogLevel:Default=Warning &
 trap "kill $!" EXIT
-until curl -sf http://127.0.0.1:5080/GetTestParam >/dev/null; do sleep 0.5; done
+timeout 60 bash -c 'until curl -sf http://127.0.0.1:5080/GetTestParam >/dev/null; do sleep 0.5; done'
 dotnet test tests --no-build
