@@ -6,8 +6,8 @@ if ! command -v mono >/dev/null || ! command -v cupsd >/dev/null || [ ! -e /usr/
   apt-get update -q
   DEBIAN_FRONTEND=noninteractive apt-get install -y -q mono-complete cups printer-driver-cups-pdf
 fi
-pgrep -x cupsd >/dev/null || cupsd
-timeout 30 bash -c 'until lpstat -r >/dev/null; do sleep 0.5; done'
+lpstat -r | grep -q "is running" || cupsd
+timeout 30 bash -c 'until lpstat -r | grep -q "is running"; do sleep 0.5; done'
 lpadmin -p PDF -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
 lpadmin -d PDF
 dotnet build stubs/Server
