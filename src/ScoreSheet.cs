@@ -2,7 +2,6 @@ using Microsoft.Reporting.WinForms;
 using PrimeLog;
 using SelfPrintClient.App_LocalResources;
 using SelfPrintClient.Model.BAM;
-using SelfPrintClient.Model.BAM.S;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PrimeLog;
 using SelfPrintClient.Model;
-using SelfPrintClient.Model.BAM.S;
+using SelfPrintClient.Model.BAM;
 using System;
 using System.Collections.Generic;
 using System.Configuration;

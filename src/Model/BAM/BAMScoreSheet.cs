@@ -1,4 +1,4 @@
-namespace SelfPrintClient.Model.BAM.S
+namespace SelfPrintClient.Model.BAM
 {
     /// <summary>
     /// One board of a board-a-match team: a row of the board-a-match report
