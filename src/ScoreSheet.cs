@@ -16,7 +16,7 @@ namespace SelfPrintClient.Model
     /// </summary>
     public class ScoreSheet
     {
-        private BindingSource ProductBindingSource;
+        private BindingSource BoardsBindingSource;
 
         /// <summary>
         /// 报表
@@ -107,24 +107,22 @@ namespace SelfPrintClient.Model
             List<BoardInfo> boards = BoardInfo.GetTableBoards(this.Table.OpenBoards, Table.CloseBoards);
             // A new container on every call owns the binding source. The container from an earlier
             // call is dropped without being disposed.
-            this.mform_components = null;
-            this.mform_components = new System.ComponentModel.Container();
+            this.components = new System.ComponentModel.Container();
 
             var rds1 = new ReportDataSource();
-            ProductBindingSource = null;
-            ProductBindingSource = new BindingSource(mform_components);
-            ((ISupportInitialize)ProductBindingSource).BeginInit();
+            BoardsBindingSource = new BindingSource(components);
+            ((ISupportInitialize)BoardsBindingSource).BeginInit();
 
             // "DataSet1" must match the dataset name inside the RDLC, or the report finds no rows.
             rds1.Name = "DataSet1";
-            rds1.Value = ProductBindingSource;
+            rds1.Value = BoardsBindingSource;
 
             Report.DataSources.Add(rds1);
             Report.ReportEmbeddedResource = "SelfPrintClient.Rdlc.scorecard.rdlc";
 
-            ((ISupportInitialize)ProductBindingSource).EndInit();
+            ((ISupportInitialize)BoardsBindingSource).EndInit();
 
-            ProductBindingSource.DataSource = boards;
+            BoardsBindingSource.DataSource = boards;
 
             // If a parameter fails, it is logged inside SetReportParameter and the report is still
             // returned. The caller then sees a non-null Report.
@@ -140,22 +138,20 @@ namespace SelfPrintClient.Model
         private void InitReportPair()
         {
             Report = new LocalReport();
-            this.mform_components = null;
-            this.mform_components = new System.ComponentModel.Container();
+            this.components = new System.ComponentModel.Container();
 
             var rds1 = new ReportDataSource();
-            ProductBindingSource = null;
-            ProductBindingSource = new BindingSource(mform_components);
-            ((ISupportInitialize)ProductBindingSource).BeginInit();
+            BoardsBindingSource = new BindingSource(components);
+            ((ISupportInitialize)BoardsBindingSource).BeginInit();
 
             rds1.Name = "DataSet1";
-            rds1.Value = ProductBindingSource;
+            rds1.Value = BoardsBindingSource;
 
             Report.DataSources.Add(rds1);
             Report.ReportEmbeddedResource = "SelfPrintClient.Rdlc.scorecardPair.rdlc";
 
-            ((ISupportInitialize)ProductBindingSource).EndInit();
-            ProductBindingSource.DataSource = this.PairScoreSheet.boards;
+            ((ISupportInitialize)BoardsBindingSource).EndInit();
+            BoardsBindingSource.DataSource = this.PairScoreSheet.boards;
 
             SetReportParameterPair();
 
@@ -169,22 +165,20 @@ namespace SelfPrintClient.Model
         private void InitReportBAM()
         {
             Report = new LocalReport();
-            this.mform_components = null;
-            this.mform_components = new System.ComponentModel.Container();
+            this.components = new System.ComponentModel.Container();
 
             var rds1 = new ReportDataSource();
-            ProductBindingSource = null;
-            ProductBindingSource = new BindingSource(mform_components);
-            ((ISupportInitialize)ProductBindingSource).BeginInit();
+            BoardsBindingSource = new BindingSource(components);
+            ((ISupportInitialize)BoardsBindingSource).BeginInit();
 
             rds1.Name = "DataSet1";
-            rds1.Value = ProductBindingSource;
+            rds1.Value = BoardsBindingSource;
 
             Report.DataSources.Add(rds1);
             Report.ReportEmbeddedResource = "SelfPrintClient.Rdlc.scorecardBAM.rdlc";
 
-            ((ISupportInitialize)ProductBindingSource).EndInit();
-            ProductBindingSource.DataSource = BAMScoreSheetBoards;
+            ((ISupportInitialize)BoardsBindingSource).EndInit();
+            BoardsBindingSource.DataSource = BAMScoreSheetBoards;
 
             SetReportParameterBAM();
 
@@ -493,7 +487,7 @@ namespace SelfPrintClient.Model
         }
         #endregion
 
-        private System.ComponentModel.IContainer mform_components = null;
+        private System.ComponentModel.IContainer components = null;
         #region 根据是室番还是(号码牌或个人)网络牌，调用静态方法打印
         /// <summary>
         /// 测试打印
