@@ -351,10 +351,9 @@ namespace SelfPrintClient.Model
                     visitTechnical = "";
                 ReportParameter paramHomeTechnical = new ReportParameter("homeTP", homeTechnical);
                 ReportParameter paramVisitTechnical = new ReportParameter("visitTP", visitTechnical);
-                // Sent as "1" for board-a-match and "0" otherwise. The "??" never applies, because
-                // ToString on an int never returns null.
+                // Sent as "1" for board-a-match and "0" otherwise.
                 int isBAM = this.Param.TeamScoreMethod == TeamScoreMethodType.Board_A_Match ? 1 : 0;
-                ReportParameter paramisBAM = new ReportParameter("isBoardAMatch", isBAM.ToString()??"");
+                ReportParameter paramisBAM = new ReportParameter("isBoardAMatch", isBAM.ToString());
 
                 Report.SetParameters(tournameparam);
                 Report.SetParameters(SectionNameparam);
@@ -542,7 +541,7 @@ namespace SelfPrintClient.Model
             // this home or visiting side.
             int? finishBoardNumber = WebServiceUtil.GetFinishBoardNumber(param.SectionID, param.RoundNO, param.SegNO, param.TableNO, param.IsHomeTeam, out currentBoard, out printHand, out hasHandUpdate, out sumCount, out maxCount);
 
-            if (!finishBoardNumber.HasValue || !finishBoardNumber.HasValue)
+            if (!finishBoardNumber.HasValue)
             {
                 message = MainStr.SelectError;
                 labelColor = System.Windows.Media.Brushes.Red;
@@ -618,7 +617,7 @@ namespace SelfPrintClient.Model
             int sumCount;
             int maxCount;
             var finishBoardNumber = WebServiceUtil.GetFinishBoardNumberPair(param.SectionID, param.PairPrintRounds, param.TeamNO, out currentBoard, out printHand, out hasHandUpdate, out sumCount, out maxCount);
-            if (!finishBoardNumber.HasValue || !finishBoardNumber.HasValue)
+            if (!finishBoardNumber.HasValue)
             {
                 message = MainStr.SelectError;
                 labelColor = System.Windows.Media.Brushes.Red;
