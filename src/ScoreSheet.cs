@@ -220,20 +220,20 @@ namespace SelfPrintClient.Model
                 ReportParameter paramCE = new ReportParameter("cE", this.BasicInfo.CEPlayer);
                 ReportParameter paramCW = new ReportParameter("cW", this.BasicInfo.CWPlayer);
                 string home;
-                string visit1;
+                string visiting;
                 if (this.Param.TeamScoreMethod == TeamScoreMethodType.Board_A_Match)
                 {
                     home = this.Table.HomeBAMIMPs.ToString("####0.##");
-                    visit1 = Table.VisitingBAMIMPs.ToString("####0.##");
+                    visiting = Table.VisitingBAMIMPs.ToString("####0.##");
                 }
                 else
                 {
                     home = this.Table.HomeIMPs.ToString("####0.##");
-                    visit1 = this.Table.VisitingIMPs.ToString("####0.##");
+                    visiting = this.Table.VisitingIMPs.ToString("####0.##");
                 }
 
                 ReportParameter paramHomeIMPs = new ReportParameter("homeIMPs", home);
-                ReportParameter paramVisitIMPs = new ReportParameter("visitIMPs", visit1);
+                ReportParameter paramVisitIMPs = new ReportParameter("visitIMPs", visiting);
                 String homeTotal = "";
                 String visitTotal = "";
                 bool hiddenVPAndTotalIMP = false;
@@ -299,30 +299,30 @@ namespace SelfPrintClient.Model
                 ReportParameter paramReportSum1 = new ReportParameter("homingTeam", ReportScoreCardString.homeTeam);
                 ReportParameter paramReportSum2 = new ReportParameter("visitingTeam", ReportScoreCardString.visitingTeam);
 
-                string homeTP;
-                string visitTP;
-                string homeTPS;
-                string visitTPS;
+                string homeAdj;
+                string visitAdj;
+                string homePunish;
+                string visitPunish;
                 if (this.Param.TeamScoreMethod == TeamScoreMethodType.Board_A_Match)
                 {
                     // Adjustments and penalties of 0 print as blank. Penalties get a leading "-",
                     // so 1.5 prints as "-1.5".
-                    homeTP = BasicInfo.HomeAdjustBAM != 0 ? this.BasicInfo.HomeAdjustBAM.ToString("####0.##") : "";
-                    visitTP = BasicInfo.VisitingAdjustBAM != 0 ? this.BasicInfo.VisitingAdjustBAM.ToString("###0.##") : "";
-                    homeTPS = BasicInfo.HomePenaltyBAM != 0 ? "-" + this.BasicInfo.HomePenaltyBAM.ToString("###0.##") : "";
-                    visitTPS = BasicInfo.VisitingPenaltyBAM != 0 ? "-" + this.BasicInfo.VisitingPenaltyBAM.ToString("###0.##") : "";
+                    homeAdj = BasicInfo.HomeAdjustBAM != 0 ? this.BasicInfo.HomeAdjustBAM.ToString("####0.##") : "";
+                    visitAdj = BasicInfo.VisitingAdjustBAM != 0 ? this.BasicInfo.VisitingAdjustBAM.ToString("###0.##") : "";
+                    homePunish = BasicInfo.HomePenaltyBAM != 0 ? "-" + this.BasicInfo.HomePenaltyBAM.ToString("###0.##") : "";
+                    visitPunish = BasicInfo.VisitingPenaltyBAM != 0 ? "-" + this.BasicInfo.VisitingPenaltyBAM.ToString("###0.##") : "";
                 }
                 else
                 {
-                    homeTP = BasicInfo.HomeAdjustIMP != 0 ? this.BasicInfo.HomeAdjustIMP.ToString("####0.##") : "";
-                    visitTP = BasicInfo.VisitingAdjustIMP != 0 ? this.BasicInfo.VisitingAdjustIMP.ToString("####0.##") : "";
-                    homeTPS = BasicInfo.HomePenaltyVP != 0 ? "-" + this.BasicInfo.HomePenaltyVP.ToString("####0.##") : "";
-                    visitTPS = BasicInfo.VisitingPenaltyVP != 0 ? "-" + this.BasicInfo.VisitingPenaltyVP.ToString("####0.##") : "";
+                    homeAdj = BasicInfo.HomeAdjustIMP != 0 ? this.BasicInfo.HomeAdjustIMP.ToString("####0.##") : "";
+                    visitAdj = BasicInfo.VisitingAdjustIMP != 0 ? this.BasicInfo.VisitingAdjustIMP.ToString("####0.##") : "";
+                    homePunish = BasicInfo.HomePenaltyVP != 0 ? "-" + this.BasicInfo.HomePenaltyVP.ToString("####0.##") : "";
+                    visitPunish = BasicInfo.VisitingPenaltyVP != 0 ? "-" + this.BasicInfo.VisitingPenaltyVP.ToString("####0.##") : "";
                 }
-                ReportParameter paramHomeAdj = new ReportParameter("homeAdj", homeTP);
-                ReportParameter paramVisitAdj = new ReportParameter("visitAdj", visitTP);
-                ReportParameter paramHomePunish = new ReportParameter("homePunish", homeTPS);
-                ReportParameter paramVisitPunish = new ReportParameter("visitPunish", visitTPS);
+                ReportParameter paramHomeAdj = new ReportParameter("homeAdj", homeAdj);
+                ReportParameter paramVisitAdj = new ReportParameter("visitAdj", visitAdj);
+                ReportParameter paramHomePunish = new ReportParameter("homePunish", homePunish);
+                ReportParameter paramVisitPunish = new ReportParameter("visitPunish", visitPunish);
                 ReportParameter paramAdjust = new ReportParameter("adjust", this.Param.TeamScoreMethod == TeamScoreMethodType.Board_A_Match ? ReportScoreCardString.AdjustBAM : ReportScoreCardString.Adjust);
 
                 //处罚
