@@ -124,11 +124,11 @@ namespace SelfPrintClient.Model
 
             BoardsBindingSource.DataSource = boards;
 
-            // If a parameter fails, it is logged inside SetReportParameter and the report is still
-            // returned. The caller then sees a non-null Report.
+            // If a parameter fails, it is logged inside SetReportParameter and Report is set to null,
+            // which the caller reports as an error.
             SetReportParameter();
 
-            Report.DataSources.Add(rds1);
+            Report?.DataSources.Add(rds1);
 
         }
 
@@ -155,7 +155,7 @@ namespace SelfPrintClient.Model
 
             SetReportParameterPair();
 
-            Report.DataSources.Add(rds1);
+            Report?.DataSources.Add(rds1);
 
         }
 
@@ -182,13 +182,13 @@ namespace SelfPrintClient.Model
 
             SetReportParameterBAM();
 
-            Report.DataSources.Add(rds1);
+            Report?.DataSources.Add(rds1);
         }
         #region 设置报表参数
         /// <summary>
         /// Fills every parameter the team RDLC declares. All labels come from
         /// ReportScoreCardString, so they follow the current UI culture rather than the Language
-        /// field. Any exception is caught and logged, which leaves the rest of the parameters
+        /// field. Any exception is caught and logged, leaving Report null and the rest of the parameters
         /// unset.
         /// </summary>
         private void SetReportParameter()
@@ -402,6 +402,7 @@ namespace SelfPrintClient.Model
             catch (Exception ex)
             {
                 LogUtil.WriteLog(LogType.Error, string.Format("{0}\r\n{1}", ex.Message, ex.StackTrace));
+                Report = null;
 
             }
         }
@@ -443,6 +444,7 @@ namespace SelfPrintClient.Model
             catch (Exception ex)
             {
                 LogUtil.WriteLog(LogType.Error, string.Format("{0}\r\n{1}", ex.Message, ex.StackTrace));
+                Report = null;
 
             }
 
@@ -480,6 +482,7 @@ namespace SelfPrintClient.Model
             catch (Exception ex)
             {
                 LogUtil.WriteLog(LogType.Error, string.Format("{0}\r\n{1}", ex.Message, ex.StackTrace));
+                Report = null;
 
             }
 
@@ -508,7 +511,7 @@ namespace SelfPrintClient.Model
 
             ScoreSheet sheet = new ScoreSheet(param, table, baicInfo);
             // A constructor never returns null. Only a null Report can fail here, which would mean
-            // InitReport threw before assigning it.
+            // a report parameter failed.
             if (sheet == null || sheet.Report == null)
             {
                 message = MainStr.ProcessError;
