@@ -14,7 +14,7 @@ namespace SelfPrintClient.Model
     /// <summary>
     /// 牌谱
     /// </summary>
-    public class ScoreSheet
+    public class ScoreSheet : IDisposable
     {
         private BindingSource BoardsBindingSource;
 
@@ -106,7 +106,7 @@ namespace SelfPrintClient.Model
             // Open and closed room boards are merged into one row list for "DataSet1".
             List<BoardInfo> boards = BoardInfo.GetTableBoards(this.Table.OpenBoards, Table.CloseBoards);
             // A new container on every call owns the binding source. The container from an earlier
-            // call is dropped without being disposed.
+            // call is released by Dispose.
             this.components = new System.ComponentModel.Container();
 
             var rds1 = new ReportDataSource();
@@ -490,6 +490,15 @@ namespace SelfPrintClient.Model
         #endregion
 
         private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Releases the report and its container once printed.
+        /// </summary>
+        public void Dispose()
+        {
+            Report.Dispose();
+            components.Dispose();
+        }
         #region 根据是室番还是(号码牌或个人)网络牌，调用静态方法打印
         /// <summary>
         /// 测试打印
@@ -520,6 +529,7 @@ namespace SelfPrintClient.Model
             }
             var pinter = Printer.GetPinter();
             pinter.PrintReport(sheet.Report);
+            sheet.Dispose();
             message = MainStr.PrintScoreCardComplete;
             labelColor = System.Windows.Media.Brushes.Gold;
 
@@ -590,6 +600,7 @@ namespace SelfPrintClient.Model
             }
             var pinter = Printer.GetPinter();
             pinter.PrintReport(sheet.Report);
+            sheet.Dispose();
             message = MainStr.PrintScoreCardComplete;
             labelColor = System.Windows.Media.Brushes.Gold;
 
@@ -663,6 +674,7 @@ namespace SelfPrintClient.Model
             }
             var pinter = Printer.GetPinter();
             pinter.PrintReport(report.Report);
+            report.Dispose();
             message = MainStr.PrintScoreCardComplete;
             labelColor = System.Windows.Media.Brushes.Gold;
 
@@ -724,6 +736,7 @@ namespace SelfPrintClient.Model
             }
             var pinter = Printer.GetPinter();
             pinter.PrintReport(report.Report);
+            report.Dispose();
             message = MainStr.PrintScoreCardComplete;
             labelColor = System.Windows.Media.Brushes.Gold;
 

@@ -37,7 +37,7 @@ namespace Microsoft.Reporting.WinForms
         public List<string> Values { get; }
     }
 
-    public class LocalReport
+    public class LocalReport : IDisposable
     {
         private const int LinesPerPage = 50;
         private XDocument definition;
@@ -63,6 +63,12 @@ namespace Microsoft.Reporting.WinForms
             if (!parameters.ContainsKey(parameter.Name))
                 throw new ArgumentException("The report declares no parameter named " + parameter.Name);
             parameters[parameter.Name] = parameter;
+        }
+
+        public void Dispose()
+        {
+            DataSources.Clear();
+            parameters.Clear();
         }
 
         public Dictionary<string, ReportParameter> GetParameters()
